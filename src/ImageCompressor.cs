@@ -21,11 +21,11 @@ namespace Helpers
     /// Reads a temporary image, writes it to newName in a format picked from the name, then deletes
     /// the temporary file.
     /// </summary>
-    public static class ImageCompressor
+    public class ImageCompressor : IImageCompressor
     {
 
         [ComVisible(true)]
-        public static void SaveCompressed(string tmpPath, string newName)
+        public void SaveCompressed(string tmpPath, string newName)
         {
 
             ImageFormat oformat = ImageFormat.Bmp;

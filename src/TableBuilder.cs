@@ -33,22 +33,22 @@ namespace Helpers
 
 
 
-    public static class TableBuilder
+    public class TableBuilder : ITableBuilder
     {
         [ComVisible(true)]
-        public static void PeakFitSummaryFromCSV(string csvData, string filePath)
+        public void PeakFitSummaryFromCSV(string csvData, string filePath)
         {
             new PeakFitTableSummary().Create(csvData, filePath);
         }
 
         [ComVisible(true)]
-        public static void AtomPercentTableSummaryFromCSV(string csvData, string filePath)
+        public void AtomPercentTableSummaryFromCSV(string csvData, string filePath)
         {
             new AtomPercentTableSummary().Create(csvData, filePath);
         }
 
         [ComVisible(true)]
-        public static void SaveAsExcelFile(string content, string fileName)
+        public void SaveAsExcelFile(string content, string fileName)
         {
             new ExcelDocCreator().Create(content, fileName);
         }
