@@ -28,15 +28,12 @@ namespace Helpers
             int pos = 0;
             // Remove extraneous data
             const int breakAfterLine = 6;
-            // Skips the first six lines. If the data has fewer newlines, pos drops back to 0 and
-            // the whole text is parsed.
+            // Skips the first six lines. If the data has fewer newlines, pos is set to -1.
             for (int i = 0; i < breakAfterLine; ++i)
             {
                 pos = csvData.IndexOf("\n", pos) + 1;
-                if (pos <= 0) break;
+                if (pos <= 0) { pos = -1; break; }
             }
-            // Never true: pos is at least 0 after the loop, so short input reaches the reader
-            // instead of this exception.
             if (pos < 0)
             {
                 throw new Exception("Unexpected end of data.");

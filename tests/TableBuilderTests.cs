@@ -55,5 +55,17 @@ namespace Helpers.Tests
             Assert.Equal(2, tables[0].Length);
             Assert.Equal("r2.10", tables[0][1][9]);
         }
+
+        [Fact]
+        public void AtomPercentSummaryThrowsOnTextShorterThanItsPreamble()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".docx");
+            ITableBuilder builder = new TableBuilder();
+
+            Exception e = Assert.Throws<Exception>(() => builder.AtomPercentTableSummaryFromCSV("Sample,S1\nEl,C\n1,2", path));
+
+            Assert.Equal("Unexpected end of data.", e.Message);
+            Assert.False(File.Exists(path));
+        }
     }
 }
