@@ -35,12 +35,16 @@ namespace Helpers
 
             bool retValue = false;
             // Each step runs only if the one before succeeded, so a failed fill skips saving, and
-            // Cleanup is never called for Excel on that path.
+            // Excel is then closed here.
             if (CreateDocument() == true)
             {
                 if (FillDocWithData(csvData) == true)
                 {
                     retValue = SaveDocument(filePath);
+                }
+                else
+                {
+                    Cleanup();
                 }
             }
 

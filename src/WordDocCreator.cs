@@ -23,9 +23,18 @@ namespace Helpers
 
         public virtual bool Create(string csvData, String filePath)
         {
-            // Short-circuits, so a failed fill never saves, and Cleanup only runs if the save is
-            // reached; this base version always fails at the fill step.
-            return CreateDocument() && FillDocWithData(csvData) && SaveDocument(filePath);
+            // Short-circuits, so a failed fill never saves; this base version always fails at the
+            // fill step.
+            try
+            {
+                return CreateDocument() && FillDocWithData(csvData) && SaveDocument(filePath);
+            }
+            finally
+            {
+                // Quits Word when the fill failed or threw; the other paths have run Cleanup already.
+                if (oWord != null)
+                    Cleanup();
+            }
         }
 
         protected virtual void Cleanup()
