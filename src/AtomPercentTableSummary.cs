@@ -41,7 +41,7 @@ namespace Helpers
             
             LumenWorks.Framework.IO.Csv.CsvReader csv = new LumenWorks.Framework.IO.Csv.CsvReader(new System.IO.StringReader(csvData.Substring(pos)), false);
 
-            Word.Table[] tables = new Word.Table[2];
+            Word.Table[] tables = new Word.Table[num_tables];
             for (int i = 0; i < num_tables; ++i)
             {
                 // Word collections are 1-based, so tables[0] is document table 1.
@@ -83,7 +83,7 @@ namespace Helpers
 
                     // Field 13 goes to table 1 (0-based), column 3; with the second table deleted,
                     // any field past ten would hit a null slot and land in the catch below.
-                    int table_index = (int)Math.Floor((double)i / elementColumns); 
+                    int table_index = i / elementColumns;
                     int cell_index = i % elementColumns;
 
                     try
