@@ -55,12 +55,9 @@ namespace Helpers
                         ++rowIndex;
                     }
 
-                    int rc = rowIndex;
                     // The column count comes from the last record read, so every row is assumed to
                     // be this wide.
-                    int cc = csv.FieldCount;
-
-                    FormatWorksheet(rc, cc);
+                    FormatWorksheet(rowIndex, csv.FieldCount);
 
                     // Released but not nulled; FormatWorksheet must run before this.
                     Marshal.ReleaseComObject(oWorksheet);
